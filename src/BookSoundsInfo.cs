@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BookSoundsInfo : ScriptableObject
+{
+	public AudioClip[] collisionSounds;
+}
