@@ -65,18 +65,11 @@ public static class Scenes
 		GameObject head = Make("Head", playerObject.transform, new Vector3(0, 1.6f, 0), typeof(Camera));
 		head.AddComponent<PlayerEyes>();
 		head.AddComponent<CameraMinSize>();
-		hands.handTransform = Make("Hand", head.transform, new Vector3(0.3f, -0.3f, 0.5f)).transform;
+		hands.handTransform = Make("Hand", head.transform, new Vector3(0, -0.3f, 0.5f)).transform;
 		player.info = ScriptableObject.CreateInstance<PlayerInfo>();
 		player.headCamera = head.GetComponent<Camera>();
 		player.body = body;
 		player.feetPos = Make("Feet", playerObject.transform, Vector3.zero).transform;
-
-		GameObject dialog = Make("Dialog", null, Vector3.zero, typeof(Canvas));
-		DialogManager dialogManager = dialog.AddComponent<DialogManager>();
-		dialogManager.canvas = dialog.GetComponent<Canvas>();
-		dialogManager.nameText = Label("Speaker", dialog.transform, "");
-		dialogManager.dialogText = Label("Line", dialog.transform, "");
-		dialogManager.instructions = Label("Continue", dialog.transform, "Press a key to continue").gameObject;
 
 		GameObject pause = Make("Pause", null, Vector3.zero, typeof(Canvas));
 		GameObject menu = Make("Pause Menu", pause.transform, Vector3.zero);
@@ -112,11 +105,20 @@ public static class Scenes
 		Set(computer, "interactable", computerUse);
 		Set(computer, "keySounds", new[] { Clip("key 1"), Clip("key 2"), Clip("key 3") });
 
+		// Made after the pause menu and the computer, so that they update before it and don't take
+		// the key that closes a dialog.
+		GameObject dialog = Make("Dialog", null, Vector3.zero, typeof(Canvas));
+		DialogManager dialogManager = dialog.AddComponent<DialogManager>();
+		dialogManager.canvas = dialog.GetComponent<Canvas>();
+		dialogManager.nameText = Label("Speaker", dialog.transform, "");
+		dialogManager.dialogText = Label("Line", dialog.transform, "");
+		dialogManager.instructions = Label("Continue", dialog.transform, "Press a key to continue").gameObject;
+
 		// The shelf is on the left wall; its books stand at eye height, and the spot to put one
 		// back is beside them.
 		Box(Make("Shelf", null, new Vector3(-1.6f, 1.4f, 0.5f)), new Vector3(0.4f, 0.05f, 2));
-		GameObject spot = Make("Shelf Spot", null, new Vector3(-1.65f, 1.58f, 0.8f));
-		Box(spot, new Vector3(0.1f, 0.1f, 0.1f));
+		GameObject spot = Make("Shelf Spot", null, new Vector3(-1.65f, 1.65f, 0.8f));
+		Box(spot, new Vector3(0.1f, 0.2f, 0.3f));
 		Use(spot, use => { if (PlayerHands.IsHoldingObject()) hands.DropObject(spot.transform); });
 
 		GameObject swarmObject = Make("Book Swarm", null, new Vector3(-0.8f, 1.5f, 0.5f));

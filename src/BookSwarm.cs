@@ -71,6 +71,6 @@ public class BookSwarm : FSM {
 	}
 	private void StoppedUpdate(){
 		// Fades out at 0.1 per second, so a full 1.5 intensity takes 15 seconds to vanish.
-		light.intensity = Mathf.Clamp01(light.intensity - Time.deltaTime * 0.1f);
+		light.intensity = Mathf.Clamp(light.intensity - Time.deltaTime * 0.1f, 0, 1.5f);
 	}
 }
