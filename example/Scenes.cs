@@ -156,8 +156,8 @@ public static class Scenes
 		GameObject flusher = Make("Flusher", toilet.transform, new Vector3(0, 0.9f, -0.3f));
 		Box(flusher, new Vector3(0.3f, 0.2f, 0.1f));
 		Set(deadFish, "flusherInteractable", Use(flusher, use => deadFish.FlushFish()));
-		Set(deadFish, "goldfish", Toggle("Goldfish", toilet.transform, new Vector3(0.8f, 0.35f, -2), new Vector3(0.8f, -0.5f, -2), 2, null));
-		Set(deadFish, "water", Toggle("Water", toilet.transform, new Vector3(0.8f, 0.3f, -2), new Vector3(0.8f, 0.4f, -2), 1, Clip("flush")));
+		Set(deadFish, "goldfish", Toggle("Goldfish", toilet.transform, new Vector3(0.8f, 0.35f, -2), new Vector3(0.8f, -0.5f, -2), 2, null, null));
+		Set(deadFish, "water", Toggle("Water", toilet.transform, new Vector3(0.8f, 0.3f, -2), new Vector3(0.8f, 0.4f, -2), 1, Clip("flush"), Clip("drain")));
 		Set(deadFish, "endingMusic", Clip("ending music"));
 	}
 
@@ -191,7 +191,7 @@ public static class Scenes
 		return interactable;
 	}
 
-	static ToggleTransform Toggle(string name, Transform parent, Vector3 start, Vector3 end, float moveTime, AudioClip openSound)
+	static ToggleTransform Toggle(string name, Transform parent, Vector3 start, Vector3 end, float moveTime, AudioClip openSound, AudioClip closeSound)
 	{
 		ToggleTransform toggle = Make(name, parent, Vector3.zero).AddComponent<ToggleTransform>();
 		toggle.startPosition = start;
@@ -199,6 +199,7 @@ public static class Scenes
 		toggle.startRotation = toggle.endRotation = Quaternion.identity;
 		toggle.moveTime = moveTime;
 		Set(toggle, "openSound", openSound);
+		Set(toggle, "closeSound", closeSound);
 		return toggle;
 	}
 
