@@ -1,5 +1,5 @@
 // A stand-in for the Unity engine: plain physics. Boxes ignore rotation and scale; a body moves by
-// its velocity and stops where it would enter another collider.
+// its velocity, and stops along each axis where it would enter another collider, without bounce.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,32 +86,45 @@ namespace UnityEngine
 			if (useGravity) acceleration += new Vector3(0, -9.81f, 0);
 			velocity += acceleration * dt;
 			acceleration = Vector3.zero;
-			Vector3 move = velocity * dt;
 			BoxCollider box = GetComponent<BoxCollider>();
-			List<BoxCollider> blocking = box == null || !box.enabled ? new List<BoxCollider>() :
-				Physics.Colliders().Where(c => c.gameObject != gameObject && !box.Overlaps(Vector3.zero, c) && box.Overlaps(move, c)).ToList();
-			if (blocking.Count == 0)
+			Vector3 velocityBefore = velocity;
+			List<BoxCollider> blocking = new List<BoxCollider>();
+			// Each axis moves on its own, so a body slides along what blocks it.
+			foreach (int axis in new[] { 1, 0, 2 })
 			{
-				transform.position += move;
-				touching.Clear();
-				return;
+				Vector3 move = Along(velocity * dt, axis);
+				List<BoxCollider> blockers = box == null || !box.enabled ? new List<BoxCollider>() :
+					Physics.Colliders().Where(c => c.gameObject != gameObject && !box.Overlaps(Vector3.zero, c) && box.Overlaps(move, c)).ToList();
+				float free = 1;
+				if (blockers.Count > 0)
+				{
+					// Moves up to the contact, found by halving.
+					float blocked = 1;
+					free = 0;
+					for (int i = 0; i < 12; i++)
+					{
+						float mid = (free + blocked) / 2;
+						if (blockers.Any(c => box.Overlaps(move * mid, c))) blocked = mid; else free = mid;
+					}
+					velocity -= Along(velocity, axis);
+					// Resting on something, it slows by friction.
+					if (axis == 1) velocity = velocity.normalized * Mathf.Max(0, velocity.magnitude - 5 * dt);
+					blocking.AddRange(blockers);
+				}
+				transform.position += move * free;
 			}
-			// Moves up to the contact, found by halving.
-			float free = 0, blocked = 1;
-			for (int i = 0; i < 12; i++)
-			{
-				float mid = (free + blocked) / 2;
-				if (blocking.Any(c => box.Overlaps(move * mid, c))) blocked = mid; else free = mid;
-			}
-			transform.position += move * free;
-			Vector3 impulse = velocity * mass;
-			velocity = Vector3.zero;
-			foreach (BoxCollider other in blocking.Where(c => !touching.Contains(c)))
+			Vector3 impulse = (velocityBefore - velocity) * mass;
+			foreach (BoxCollider other in blocking.Distinct().Where(c => !touching.Contains(c)))
 			{
 				Call(gameObject, "OnCollisionEnter", new Collision { impulse = impulse, gameObject = other.gameObject });
 				Call(other.gameObject, "OnCollisionEnter", new Collision { impulse = impulse, gameObject = gameObject });
 			}
 			touching = new HashSet<Collider>(blocking);
+		}
+
+		static Vector3 Along(Vector3 vector, int axis)
+		{
+			return new Vector3(axis == 0 ? vector.x : 0, axis == 1 ? vector.y : 0, axis == 2 ? vector.z : 0);
 		}
 
 		static void Call(GameObject target, string message, Collision collision)
