@@ -154,7 +154,7 @@ public static class Scenes
 		Box(lid, new Vector3(0.4f, 0.05f, 0.5f));
 		Use(lid, use => deadFish.DiscoverFish());
 		GameObject flusher = Make("Flusher", toilet.transform, new Vector3(0, 0.9f, -0.3f));
-		Box(flusher, new Vector3(0.3f, 0.2f, 0.1f));
+		Box(flusher, new Vector3(0.3f, 0.4f, 0.1f));
 		Set(deadFish, "flusherInteractable", Use(flusher, use => deadFish.FlushFish()));
 		Set(deadFish, "goldfish", Toggle("Goldfish", toilet.transform, new Vector3(0.8f, 0.35f, -2), new Vector3(0.8f, -0.5f, -2), 2, null, null));
 		Set(deadFish, "water", Toggle("Water", toilet.transform, new Vector3(0.8f, 0.3f, -2), new Vector3(0.8f, 0.4f, -2), 1, Clip("flush"), Clip("drain")));
