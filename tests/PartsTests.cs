@@ -24,6 +24,7 @@ public class PartsTests
 		Assert.Contains("Sound: playing drain", Play.Capture(water.Toggle));
 		Engine.Run(0.5f);
 		float midway = water.transform.position.y;
+		Assert.InRange(midway, 0.32f, 0.38f);
 		water.Toggle();
 		Engine.Frame();
 		Assert.Equal(midway, water.transform.position.y, 3);

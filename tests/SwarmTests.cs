@@ -27,9 +27,9 @@ public class SwarmTests
 		Assert.DoesNotContain(GameObject.Find("Sound Manager").GetComponentsInChildren<AudioSource>(), source => source.clip != null && source.clip.name == "magic");
 	}
 
-	static float Drop(Rigidbody book)
+	static float Drop(Rigidbody book, float height)
 	{
-		string log = Play.Capture(() => { book.transform.position += Vector3.up; Engine.Run(1); });
+		string log = Play.Capture(() => { book.transform.position += Vector3.up * height; Engine.Run(2); });
 		Match sound = Regex.Match(log, "book hit \\d at volume ([0-9.]+)");
 		return sound.Success ? float.Parse(sound.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
 	}
@@ -39,14 +39,15 @@ public class SwarmTests
 	{
 		Play.House(0.1f);
 		Rigidbody book = GameObject.Find("Book 1").GetComponent<Rigidbody>();
-		Assert.Equal(0, Drop(book));
+		Assert.Equal(0, Drop(book, 1));
 
-		float near = Drop(book);
+		// Strength and nearness count up to a limit: a hard hit close by plays at half volume.
+		Assert.Equal(0.5f, Drop(book, 6));
+		float near = Drop(book, 1);
 		Player.Get().transform.position = new Vector3(4, 0, 0);
-		float far = Drop(book);
+		float far = Drop(book, 1);
 		Assert.InRange(near, 0.15f, 0.25f);
 		Assert.InRange(far, 0.02f, near / 2);
-
-		Assert.Empty(Play.Capture(() => { book.transform.position += Vector3.up * 0.01f; Engine.Run(1); }));
+		Assert.Equal(0, Drop(book, 0.01f));
 	}
 }
