@@ -20,7 +20,7 @@ public class StoryTests
 
 		Assert.Contains("Page Title: \"Why don't my parents want to talk to me?\"", output);
 		Assert.Contains("Sound: looping magic", output);
-		Assert.Contains("Line: \"Worth a try. The switch is right by the door.\"", output);
+		Assert.Contains("Line: \"Worth a try. The switch is on the wall over there.\"", output);
 		Assert.Contains("Sound: playing flush", output);
 		Assert.True(output.IndexOf("Scene loaded: Ending") < output.IndexOf("Scene unloaded: House"));
 	}

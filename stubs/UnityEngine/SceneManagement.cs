@@ -11,15 +11,11 @@ namespace UnityEngine
 		internal System.Action complete;
 		public bool allowSceneActivation { get; set; } = true;
 		public bool isDone { get; private set; }
-		/// <summary>Stops at 0.9 while activation is held, as in Unity.</summary>
-		public float progress { get; private set; }
 
 		internal void Process()
 		{
-			progress = 0.9f;
 			if (!allowSceneActivation) return;
 			complete();
-			progress = 1;
 			isDone = true;
 		}
 	}
