@@ -137,8 +137,8 @@ namespace UnityEngine
 					t.gameObject.destroyed = true;
 					objects.Remove(t.gameObject);
 					t.gameObject.components.ForEach(c => c.destroyed = true);
-					components.RemoveAll(c => c.destroyed);
 				}
+				components.RemoveAll(c => c.destroyed);
 			}
 			else if (obj is Component component)
 			{

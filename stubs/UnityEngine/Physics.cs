@@ -89,12 +89,12 @@ namespace UnityEngine
 			BoxCollider box = GetComponent<BoxCollider>();
 			Vector3 velocityBefore = velocity;
 			List<BoxCollider> blocking = new List<BoxCollider>();
+			List<BoxCollider> others = box == null || !box.enabled ? new List<BoxCollider>() : Physics.Colliders().Where(c => c.gameObject != gameObject).ToList();
 			// Each axis moves on its own, so a body slides along what blocks it.
 			foreach (int axis in new[] { 1, 0, 2 })
 			{
 				Vector3 move = Along(velocity * dt, axis);
-				List<BoxCollider> blockers = box == null || !box.enabled ? new List<BoxCollider>() :
-					Physics.Colliders().Where(c => c.gameObject != gameObject && !box.Overlaps(Vector3.zero, c) && box.Overlaps(move, c)).ToList();
+				List<BoxCollider> blockers = others.Where(c => !box.Overlaps(Vector3.zero, c) && box.Overlaps(move, c)).ToList();
 				float free = 1;
 				if (blockers.Count > 0)
 				{
