@@ -117,6 +117,8 @@ public class ComputerManager : FSM {
 			if(!lightSwitchConversationTriggered){
 				lightSwitchConversationTriggered = true;
 				lightSwitch.Enable();
+				// The conversation returns to Searching, so the player stays at the desk.
+				Player.SetScriptMode();
 				Go(LightswitchConversationStart, LightswitchConversationUpdate);
 			}
 		}

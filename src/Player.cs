@@ -62,6 +62,8 @@ public class Player : FSM
     IEnumerator ActiveStart()
     {
         GetComponent<Collider>().enabled = true;
+        // Goes on from the camera's pitch, which scripted mode eases toward level.
+        pitch = Mathf.DeltaAngle(0, headCamera.transform.localEulerAngles.x);
         // Movement writes body.velocity and uses Time.fixedDeltaTime, so this state must run in
         // the physics step.
         updateType = UpdateType.FixedUpdate;

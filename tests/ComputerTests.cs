@@ -78,12 +78,20 @@ public class ComputerTests
 		Play.Press(KeyCode.Backspace);
 		Assert.Equal("why don't ...", Suggestions()[0]);
 
+		// The light switch post, left with Escape: its conversation keeps the player at the desk.
 		Assert.False(lightSwitch.enabled);
-		computer.HandleEvent("lightSwitch");
+		Play.Press(KeyCode.DownArrow);
+		for (int i = 0; i < 3; i++) Play.Press(KeyCode.Return);
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.DownArrow);
+		Play.Press(KeyCode.Return);
+		Assert.Equal("I have a ghost I want to piss off?", Play.Text("Page Title"));
+		Play.Press(KeyCode.Escape);
 		Assert.True(lightSwitch.enabled);
 		Assert.Equal(2, Play.ReadDialog().Count);
 		computer.HandleEvent("lightSwitch");
 		Assert.Empty(Play.ReadDialog());
 		Assert.True(ComputerManager.IsActive());
+		Assert.False(Player.IsPlayerControlled());
 	}
 }

@@ -162,6 +162,12 @@ public class PartsTests
 			updates++;
 			seenTime = timeInState;
 		}
+		public IEnumerator WaitingStart()
+		{
+			yield return new WaitForSeconds(1);
+			Go(CountingStart, CountingUpdate);
+		}
+		public void WaitingUpdate() { }
 	}
 
 	[Fact]
@@ -187,6 +193,14 @@ public class PartsTests
 		Engine.Run(1);
 		Assert.Equal(50, machine.updates - updates);
 		Assert.Equal(1.5f, machine.seenTime, 1);
+
+		// Disabled while its state waits, the machine starts that state again when enabled.
+		machine.Go(machine.WaitingStart, machine.WaitingUpdate);
+		Engine.Run(0.5f);
+		machine.enabled = false;
+		machine.enabled = true;
+		Engine.Run(1.5f);
+		Assert.Equal(2, machine.starts);
 	}
 
 	[Fact]

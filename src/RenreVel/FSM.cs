@@ -48,6 +48,8 @@ namespace RenreVel
 			if(currentStateStart != null)
 			{
 				StopCoroutine(currentStateStart.Method.Name);
+				// Forgotten, so the state starts again when the component is enabled.
+				currentStateStart = null;
 			}
 		}
 		
@@ -59,7 +61,7 @@ namespace RenreVel
 			}
 		}
 		
-		private void OnStart()
+		private void Start()
 		{
 			initialized = true;
 		}

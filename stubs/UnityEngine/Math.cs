@@ -60,6 +60,18 @@ namespace UnityEngine
 		}
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
+		/// <summary>The angles that Euler turns back into this rotation, each from 0 to 360.</summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				float pitch = (float)Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1));
+				float yaw = (float)Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+				float roll = (float)Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+				return new Vector3(Mathf.Repeat(pitch * Mathf.Rad2Deg, 360), Mathf.Repeat(yaw * Mathf.Rad2Deg, 360), Mathf.Repeat(roll * Mathf.Rad2Deg, 360));
+			}
+		}
+
 		static Quaternion Axis(float degrees, Vector3 axis)
 		{
 			float half = degrees * Mathf.Deg2Rad / 2;
@@ -166,6 +178,12 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = Repeat(target - current, 360);
+			return delta > 180 ? delta - 360 : delta;
+		}
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;

@@ -14,6 +14,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Transform parent
