@@ -146,7 +146,7 @@ namespace UnityEngine
 
 		public static Color HSVToRGB(float H, float S, float V)
 		{
-			float h = (H - (float)Math.Floor(H)) * 6, f = h - (float)Math.Floor(h);
+			float h = Mathf.Repeat(H, 1) * 6, f = h - (float)Math.Floor(h);
 			float p = V * (1 - S), q = V * (1 - S * f), t = V * (1 - S * (1 - f));
 			switch ((int)h % 6)
 			{
