@@ -22,10 +22,10 @@ public class BookSounds : MonoBehaviour {
 			if(speed > 0.5f) {
 				// Volume follows impact strength, shrinking with distance from the camera before
 				// playing.
-				float time01 = HotFuncs.LerpScale(0.5f, 10f, 0, 0.5f, speed);
+				float volume = HotFuncs.LerpScale(0.5f, 10f, 0, 0.5f, speed);
 				float distance = Vector3.Distance(transform.position, PlayerEyes.cam.transform.position);
 				float distanceFactor = HotFuncs.LerpScale(2, 7, 1, 0.1f, distance);
-				SoundManager.PlayOneShot(info.collisionSounds, time01 * distanceFactor, Random.Range(0.8f, 1.2f));
+				SoundManager.PlayOneShot(info.collisionSounds, volume * distanceFactor, Random.Range(0.8f, 1.2f));
 			}
 		}
 	}
