@@ -34,18 +34,16 @@ public class CameraMinSize : MonoBehaviour{
 		if(camera.orthographic) {
 			float referenceOrthographicWidth = cameraStartSize * referenceResolution.x / referenceResolution.y;
 			
-			float defaultSize = cameraStartSize;
 			float requiredWidth = Mathf.Max(referenceOrthographicWidth, cameraStartSize * camera.aspect);
 			float requiredSize = requiredWidth / camera.aspect;
 			
-			camera.orthographicSize = Mathf.Max(defaultSize, requiredSize);
+			camera.orthographicSize = Mathf.Max(cameraStartSize, requiredSize);
 		} else {
-			float defaultFieldOfView = cameraStartSize;
 			float desiredAspectRatio = referenceResolution.x / referenceResolution.y;
 
 			// Converts the vertical start FOV to a horizontal FOV at the reference aspect, then
 			// back to vertical at the current aspect.
-			float fovWidth = 2.0f * Mathf.Atan(Mathf.Tan(defaultFieldOfView * Mathf.Deg2Rad * 0.5f) * desiredAspectRatio) * Mathf.Rad2Deg;
+			float fovWidth = 2.0f * Mathf.Atan(Mathf.Tan(cameraStartSize * Mathf.Deg2Rad * 0.5f) * desiredAspectRatio) * Mathf.Rad2Deg;
 			float fovHeight = 2.0f * Mathf.Atan(Mathf.Tan(fovWidth * Mathf.Deg2Rad * 0.5f) * (1.0f / camera.aspect)) * Mathf.Rad2Deg;
 
 			camera.fieldOfView = Mathf.Max(fovHeight, cameraStartSize);
