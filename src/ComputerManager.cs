@@ -222,8 +222,7 @@ public class ComputerManager : FSM {
 		string cleanedSearch = CleanString(search);
 		string cleanedWordsAfterSearch = cleanedResult.Remove(0,cleanedSearch.Length).Trim();
 		if(cleanedWordsAfterSearch.Contains(" ")){
-			string cleanedNextWord = cleanedWordsAfterSearch.Substring(0,cleanedWordsAfterSearch.IndexOf(" "));
-			return cleanedNextWord;
+			return cleanedWordsAfterSearch.Substring(0,cleanedWordsAfterSearch.IndexOf(" "));
 		}
 		else{
 			return "";
@@ -242,8 +241,7 @@ public class ComputerManager : FSM {
 		if(cleanedBeginning.Length > cleanedString.Length) return false;
 		
 		string cleanedSubsection = cleanedString.Substring(0,cleanedBeginning.Length);
-		bool equal = (cleanedBeginning == cleanedSubsection);
-		return equal;
+		return cleanedBeginning == cleanedSubsection;
 	}
 	private Post GetPostFromTitle(string title){
 		foreach(Post post in availablePosts){
@@ -430,8 +428,7 @@ public class ComputerManager : FSM {
 
 		//handle all the highlights
 		for(int i=0; i<searchSuggestionHighlight.Length; i++){
-			Image sh = searchSuggestionHighlight[i];
-			sh.gameObject.SetActive(i == selectionIndex);
+			searchSuggestionHighlight[i].gameObject.SetActive(i == selectionIndex);
 		}
 	}
 	private IEnumerator ShowPageStart(){
