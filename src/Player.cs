@@ -144,7 +144,7 @@ public class Player : FSM
         }
 	}
 
-    //Bare bones setup for Player being in a cutscene gas they can't control + being moved around
+    //Bare bones setup for Player being in a cutscene where they can't control + being moved around
     IEnumerator ScriptedStart()
     {
         // The collider is off in cutscene mode so scripted movement is not blocked by the scene.

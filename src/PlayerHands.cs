@@ -13,11 +13,11 @@ public class PlayerHands : FSM
     [Header("Scene References")]
     public Transform    handTransform;
 
-    GameObject  heldObject;
     /// <summary>
     /// The held object stays set while it is being placed, so IsHoldingObject also has to check the
     /// state.
     /// </summary>
+    GameObject  heldObject;
     Transform   dropTransform;  //Where we're moving heldObject to when it's no longer being held - a child of its old position so it doesn't bang into walls while dropping
 
     static PlayerHands instance;
