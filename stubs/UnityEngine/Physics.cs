@@ -81,7 +81,7 @@ namespace UnityEngine
 			else velocity += mode == ForceMode.Impulse ? force / mass : force;
 		}
 
-		internal void Step(float dt)
+		internal void Step(float dt, List<BoxCollider> colliders)
 		{
 			if (useGravity) acceleration += new Vector3(0, -9.81f, 0);
 			velocity += acceleration * dt;
@@ -89,7 +89,7 @@ namespace UnityEngine
 			BoxCollider box = GetComponent<BoxCollider>();
 			Vector3 velocityBefore = velocity;
 			List<BoxCollider> blocking = new List<BoxCollider>();
-			List<BoxCollider> others = box == null || !box.enabled ? new List<BoxCollider>() : Physics.Colliders().Where(c => c.gameObject != gameObject).ToList();
+			List<BoxCollider> others = box == null || !box.enabled ? new List<BoxCollider>() : colliders.Where(c => c.gameObject != gameObject).ToList();
 			// Each axis moves on its own, so a body slides along what blocks it.
 			foreach (int axis in new[] { 1, 0, 2 })
 			{
@@ -135,15 +135,16 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal static IEnumerable<BoxCollider> Colliders()
+		internal static List<BoxCollider> Colliders()
 		{
 			return Engine.components.OfType<BoxCollider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
 		}
 
 		internal static void Step()
 		{
+			List<BoxCollider> colliders = Colliders();
 			foreach (Rigidbody body in Engine.components.OfType<Rigidbody>().Where(b => !b.isKinematic && b.gameObject.activeInHierarchy).ToList())
-				body.Step(Time.fixedDeltaTime);
+				body.Step(Time.fixedDeltaTime, colliders);
 		}
 
 		/// <summary>Meets the nearest enabled box within maxDistance; skips one that the ray starts inside.</summary>
